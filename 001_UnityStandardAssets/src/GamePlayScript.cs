@@ -199,7 +199,7 @@ public class GamePlayScript : MonoBehaviour {
 		}
 		// Static flags survive scene reloads, so they are cleared here for each new match.
 		isGameStart = isGameComplete = false;
-		int rand = UnityEngine.Random.Range (0, 20);
+		rand = UnityEngine.Random.Range (0, 20);
 		Ai1.text = string.Empty +names[rand];
 		Ai1Screen.text = string.Empty +names[rand];
 		firstname = names [rand];
