@@ -11,9 +11,6 @@ public static class MatchScene
 {
     public const string Name = "Match";
 
-    /// <summary>The Inspector's match length on the player's Ball, in seconds.</summary>
-    public static float totalTime = 30;
-
     /// <summary>Adds the scenes to the build: the main menu first, then the match.</summary>
     public static void Register()
     {
@@ -113,7 +110,7 @@ public static class MatchScene
         Ball ball = player.AddComponent<Ball>();
         ball.enabled = false;
         ball.Balls = skins;
-        ball.totalTime = totalTime;
+        ball.totalTime = 30;
         ball.pivotTrans = pivot.transform;
         ball.mainCam = camera;
         ball.playerpointsText = Label("Score", play);
