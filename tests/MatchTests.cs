@@ -196,7 +196,7 @@ public class MatchTests
         Input.SetAxis("Vertical", 1);
         Engine.Run(1);
         Vector3 moved = game.Player.transform.position - start;
-        Assert.True(moved.x > 4, moved.ToString());
+        Assert.True(moved.x > 4);
         Assert.Equal(0, moved.z, 4);
     }
 

@@ -4,14 +4,13 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public enum TimeScope { Today, Week, AllTime }
+    public enum TimeScope { AllTime }
 
-    public enum UserScope { Global, FriendsOnly }
+    public enum UserScope { Global }
 
     public interface IUserProfile
     {
         string userName { get; }
-        string id { get; }
     }
 
     public interface ILocalUser : IUserProfile
@@ -23,7 +22,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IScore
     {
         string userID { get; }
-        long value { get; }
         string formattedValue { get; }
     }
 
