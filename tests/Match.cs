@@ -30,6 +30,10 @@ static class Match
 
     public static Ball Ball(this GamePlayScript game) => game.Player.GetComponent<Ball>();
 
+    /// <summary>The spawn layout the player stands on.</summary>
+    public static Transform LayoutOf(GamePlayScript game) =>
+        System.Array.Find(game.Positions, p => p.transform.position.Equals(game.Player.transform.position)).transform;
+
     public static Transform[] Children(GameObject parent)
     {
         var children = new Transform[parent.transform.childCount];

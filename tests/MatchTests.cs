@@ -9,9 +9,6 @@ public class MatchTests
 {
     static GameObject[] Rivals(GamePlayScript game) => new[] { game.Ball1, game.Ball2, game.Ball3, game.Ball4 };
 
-    static Transform LayoutOf(GamePlayScript game, Vector3 playerSpot) =>
-        Array.Find(game.Positions, p => p.transform.position.Equals(playerSpot)).transform;
-
     [Fact]
     public void CountdownThenPlayerRivalsAndArrowsStart()
     {
@@ -39,7 +36,7 @@ public class MatchTests
         Assert.Equal(0f, AudioListener.volume);
         string[] names = { GamePlayScript.firstname, GamePlayScript.secondname, GamePlayScript.thirdname, GamePlayScript.fourthname };
         Text[] hud = { game.Ai1, game.Ai2, game.Ai3, game.Ai4 }, endScreen = { game.Ai1Screen, game.Ai2Screen, game.Ai3Screen, game.Ai4Screen };
-        Transform layout = LayoutOf(game, game.Player.transform.position);
+        Transform layout = Match.LayoutOf(game);
         for (int i = 0; i < 4; i++)
         {
             Assert.NotEmpty(names[i]);
@@ -67,7 +64,7 @@ public class MatchTests
             UnityEngine.Random.InitState(seed++);
             game = Match.Load();
         } while (game.Player.transform.position.Equals(game.Positions[0].transform.position));
-        Transform layout = LayoutOf(game, game.Player.transform.position);
+        Transform layout = Match.LayoutOf(game);
         foreach (GameObject rival in Rivals(game))
             rival.transform.position = new Vector3(99, 0, 99);
         game.ResetPos1();

@@ -56,7 +56,7 @@ public class RivalTests
         GamePlayScript game = Match.Started();
         Engine.Run(1);
         Text kill = game.Ball1.GetComponent<SimpleAi1>().killText;
-        Transform layout = Array.Find(game.Positions, p => p.transform.position.Equals(game.Player.transform.position)).transform;
+        Transform layout = Match.LayoutOf(game);
 
         // Equal power goes to the rival.
         game.Ball1.transform.position = game.Player.transform.position;
