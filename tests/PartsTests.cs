@@ -100,10 +100,10 @@ public class PartsTests
 
         GoogleGameCenter.signOut();
         Assert.False(GoogleGameCenter.isSignedIn());
-        GoogleGameCenter.SubmitScore(board, 57);
+        GoogleGameCenter.SubmitScore(board, 1057);
         Assert.True(GoogleGameCenter.isSignedIn());
         GoogleGameCenter.getTopScore(board);
-        Assert.Equal(57, GoogleGameCenter.topScoreInfo.score);
+        Assert.Equal(1057, GoogleGameCenter.topScoreInfo.score);
         Assert.Equal(Social.localUser.userName, GoogleGameCenter.topScoreInfo.name);
 
         GoogleGameCenter.signOut();

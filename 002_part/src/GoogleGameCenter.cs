@@ -252,8 +252,8 @@ public class GoogleGameCenter : MonoBehaviour {
                             msg += "\n" + score.formattedValue + " by " +
                                    (userProfile != null ? userProfile.userName : "**unk_" + score.userID + "**");
                             Debug.Log(msg);
-                            topScoreInfo.name = userProfile.userName;
-                            topScoreInfo.score = Convert.ToInt64(score.formattedValue);
+                            topScoreInfo.name = userProfile != null ? userProfile.userName : "**unk_" + score.userID + "**";
+                            topScoreInfo.score = score.value;
 					        Debug.Log("Top User Fetched with UserName:::" + topScoreInfo.name + " Having Score:: " + topScoreInfo.score);
                  
                         });

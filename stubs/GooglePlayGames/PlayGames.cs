@@ -50,7 +50,8 @@ namespace GooglePlayGames
         {
             public string userID { get; set; }
             public long value { get; set; }
-            public string formattedValue => value.ToString();
+            /// <summary>The value as a board shows it, with digit grouping: 1,234.</summary>
+            public string formattedValue => value.ToString("#,0", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         class Leaderboard : ILeaderboard
