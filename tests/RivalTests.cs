@@ -41,11 +41,14 @@ public class RivalTests
         Assert.Equal("Untagged", car.tag);
         Assert.Equal("21", ai.playerpointsText.text);
 
-        // Once no pickup is left, a rival turns to the cars and buildings.
+        // Once no pickup is left, a rival turns to the cars and buildings, also when it absorbs the last one.
         SimpleAi4 fourth = game.Ball4.GetComponent<SimpleAi4>();
         Assert.Contains(fourth.target.gameObject.tag, new[] { "smallobjects", "item2" });
         foreach (Transform pickup in Match.Children(ai.SmallObjects))
             pickup.gameObject.tag = "Untagged";
+        Engine.Run(0.1f);
+        Assert.Contains(fourth.target.gameObject.tag, new[] { "car", "small_buildings" });
+        Match.Drop("smallobjects", game.Ball4.transform.position);
         Engine.Run(0.1f);
         Assert.Contains(fourth.target.gameObject.tag, new[] { "car", "small_buildings" });
     }
@@ -77,6 +80,8 @@ public class RivalTests
         Engine.Frame();
         Assert.Equal("You just kill " + GamePlayScript.secondname, kill.text);
         Assert.Equal(spot, game.Ball2.transform.position);
+        MeshRenderer look = game.Ball2.GetComponent<MeshRenderer>();
+        Assert.False(look.enabled);
         Engine.Run(1.02f);
         Assert.Empty(kill.text);
         Assert.False(BlastShown());
@@ -100,7 +105,6 @@ public class RivalTests
         {
             var park = new GameObject("Park");
             Match.Drop("Flower", new Vector3(0, 0, 3)).transform.SetParent(park.transform);
-            Match.Drop("Flower", new Vector3(0, 0, 60)).transform.SetParent(park.transform);
             var rival = new GameObject("Park Rival");
             rival.AddComponent<Rigidbody>();
             rival.AddComponent<Collider>();
@@ -111,6 +115,7 @@ public class RivalTests
             ai.AiballPower = new GameObject("Power").AddComponent<Text>();
             ai.SmallObjects = park;
             ai.parentObj = new GameObject("Town");
+            Match.Drop("car", new Vector3(0, 0, 60)).transform.SetParent(ai.parentObj.transform);
             ai.BlastParticles = Engine.MakeAsset(new GameObject("Blast"));
             player = new GameObject("Player") { tag = "Player" };
             player.transform.position = new Vector3(50, 0, 0);
@@ -120,6 +125,7 @@ public class RivalTests
         Assert.Equal(1, ai.transform.childCount);
         Assert.Equal("+ 1.06", ai.playerpointsText.text);
         Assert.Equal("1", ai.AiballPower.text);
+        Assert.Equal("car", ai.target.gameObject.tag);
 
         // A GiveWay needs power 1.1: one flower gives 1.07, a trash bin then 1.14.
         GameObject sign = Match.Drop("GiveWay", ai.transform.position);

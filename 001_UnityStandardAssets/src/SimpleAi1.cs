@@ -59,8 +59,7 @@ public class SimpleAi1 : MonoBehaviour
         // objects must be eaten first (about 19 at 0.07 each to reach 2.3).
         ballpower = 1;
         m_Rigidbody = GetComponent<Rigidbody>();
-        // Null if no child of SmallObjects is tagged, which makes the first FixedUpdate throw when
-        // it reads the target's tag.
+        // Null if no child of SmallObjects is tagged; FixedUpdate then searches again.
         target = GetClosestEnemy(Flowers);
         oldTarget = target;
         if (target == oldTarget)
@@ -74,7 +73,7 @@ public class SimpleAi1 : MonoBehaviour
     {
         // An absorbed object is retagged "Untagged", so this tag check is how the ball notices its
         // target is gone and picks another.
-        if (target.gameObject.tag != "Untagged")
+        if (target != null && target.gameObject.tag != "Untagged")
         {
 
             Vector3 targetDirection = (target.transform.position - transform.position).normalized;
@@ -88,7 +87,7 @@ public class SimpleAi1 : MonoBehaviour
             if (target == null)
             {
                 // Falls back to the cars and buildings only once no flower is left; a null result
-                // here throws on the next step.
+                // here is searched again on the next step.
                 target = GetClosestEnemy(AllObjects);
             }
             find = true;
@@ -185,6 +184,7 @@ public class SimpleAi1 : MonoBehaviour
         GameObject blastparti = Instantiate(BlastParticles, transform.position, Quaternion.identity) as GameObject;
         blinking = true;
         StartCoroutine(ReLife(blastparti));
+        StartCoroutine(Blink());
     }
     IEnumerator Blink()
     {
@@ -197,6 +197,7 @@ public class SimpleAi1 : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
 
         }
+        myRend.enabled = true;
     }
 
     /// <summary>

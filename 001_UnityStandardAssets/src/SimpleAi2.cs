@@ -67,7 +67,7 @@ public class SimpleAi2 : MonoBehaviour
     void FixedUpdate()
     {
         // Absorbed objects are retagged "Untagged", so this tells the ball to seek a new target.
-        if (target.gameObject.tag != "Untagged")
+        if (target != null && target.gameObject.tag != "Untagged")
         {
 
             Vector3 targetDirection = (target.transform.position - transform.position).normalized;
@@ -81,7 +81,7 @@ public class SimpleAi2 : MonoBehaviour
             if (target == null)
             {
                 // Cars and buildings are searched only after every flower is gone; a null here
-                // throws next step.
+                // is searched again next step.
                 target = GetClosestEnemy(AllObjects);
             }
             find = true;
@@ -168,6 +168,7 @@ public class SimpleAi2 : MonoBehaviour
         GameObject blastparti = Instantiate(BlastParticles, transform.position, Quaternion.identity) as GameObject;
         blinking = true;
         StartCoroutine(ReLife(blastparti));
+        StartCoroutine(Blink());
     }
     IEnumerator Blink()
     {
@@ -180,6 +181,7 @@ public class SimpleAi2 : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
 
         }
+        myRend.enabled = true;
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class SimpleAi4 : MonoBehaviour
     void FixedUpdate()
     {
         // Retagging to "Untagged" on absorption is what triggers choosing a new target.
-        if (target.gameObject.tag != "Untagged")
+        if (target != null && target.gameObject.tag != "Untagged")
         {
 
             Vector3 targetDirection = (target.transform.position - transform.position).normalized;
@@ -80,8 +80,8 @@ public class SimpleAi4 : MonoBehaviour
             target = GetClosestEnemy(Flowers);
             if(target == null)
             {
-                // Falls back to cars and buildings once flowers run out; null here throws next
-                // step.
+                // Falls back to cars and buildings once flowers run out; null here is searched
+                // again next step.
                 target = GetClosestEnemy(AllObjects);
             }
             find = true;
@@ -171,6 +171,7 @@ public class SimpleAi4 : MonoBehaviour
         GameObject blastparti = Instantiate(BlastParticles, transform.position, Quaternion.identity) as GameObject;
         blinking = true;
         StartCoroutine(ReLife(blastparti));
+        StartCoroutine(Blink());
     }
     IEnumerator Blink()
     {
@@ -183,6 +184,7 @@ public class SimpleAi4 : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
 
         }
+        myRend.enabled = true;
     }
 
     /// <summary>

@@ -63,15 +63,15 @@ public class SimpleAi : MonoBehaviour {
 
 		// Absorbed objects are retagged Untagged, so this tag means the current target is already
 		// taken and a new one is searched for.
-		if (target.gameObject.tag != "Untagged") {
+		if (target != null && target.gameObject.tag != "Untagged") {
 			Vector3 newpos = (target.transform.position - transform.position).normalized;
 			m_Rigidbody.velocity = newpos * speed;
 		}
 		else{
 			if (!find) {
 				target = GetClosestEnemy (Flowers);
-				// When neither list has a tagged object the target stays null, and the next tag
-				// read will throw.
+				// When neither list has a tagged object the target stays null and is searched
+				// again next step.
 				if (target == null) {
 					target = GetClosestEnemy (AllObjects);				
 				}
@@ -177,6 +177,7 @@ public class SimpleAi : MonoBehaviour {
 
 			yield return new WaitForSeconds(0.25f);
 		}
+		myRend.enabled = true;
 	}
 
 	/// <summary>
