@@ -41,16 +41,15 @@ public class Indicator : MonoBehaviour
 		float distanceFront = Vector3.Distance (frontVectorCamera, gameObject.transform.position);
 		float distanceBack = Vector3.Distance (backVectorCamera, gameObject.transform.position);
 
-		// Named the opposite way round: it is true when the object is nearer the point behind the
-		// camera.
-		bool inFront = distanceFront >= distanceBack ? true : false;
+		// True when the object is nearer the point behind the camera.
+		bool isBehind = distanceFront >= distanceBack;
 
 		Vector2 screenPos = Camera.main.WorldToScreenPoint (gameObject.transform.position);
 
 		// For an object behind the camera, screen coordinates are mirrored, so the chosen edge
 		// flips.
-		float x = ((screenPos.x <= resX/2 && !inFront) || (screenPos.x > resX/2 && inFront)) ? margin : resX - margin;
-		float y = ((screenPos.y <= resY/2 && !inFront) || (screenPos.y > resY/2 && inFront)) ? margin : resY - margin;
+		float x = ((screenPos.x <= resX/2 && !isBehind) || (screenPos.x > resX/2 && isBehind)) ? margin : resX - margin;
+		float y = ((screenPos.y <= resY/2 && !isBehind) || (screenPos.y > resY/2 && isBehind)) ? margin : resY - margin;
 
 		// Intersects the line from screen centre to the object with the chosen horizontal edge,
 		// then with the vertical edge; a point on a centre line divides by zero.
@@ -76,7 +75,7 @@ public class Indicator : MonoBehaviour
 
 		// The arrow is hidden only when the object is inside the margins and not flagged as
 		// behind.
-		if (screenPos.x > margin && screenPos.x < resX - margin && screenPos.y > margin && screenPos.y < resY - margin && !inFront) {
+		if (screenPos.x > margin && screenPos.x < resX - margin && screenPos.y > margin && screenPos.y < resY - margin && !isBehind) {
 			if (arrow.activeSelf) {
 				arrow.SetActive (false);
 			}
