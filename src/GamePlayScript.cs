@@ -148,7 +148,7 @@ public class GamePlayScript : MonoBehaviour {
 	{
 		// The absorbed objects sit under the player's first child, not under the player itself.
 		int childCount = Player.transform.GetChild (0).transform.childCount;
-		GameObject exp = Instantiate(BlastParticles, Player.transform.position ,Quaternion.identity) as GameObject;
+		GameObject exp = Instantiate(BlastParticles, Player.transform.position ,Quaternion.identity);
 		blinking = true;
 		StartCoroutine (ReLife (exp));
 

@@ -168,7 +168,7 @@ public class SimpleAi3 : MonoBehaviour
     {
         int child = transform.childCount;
         print("Total Childs : " + child);
-        GameObject blastparti = Instantiate(BlastParticles, transform.position, Quaternion.identity) as GameObject;
+        GameObject blastparti = Instantiate(BlastParticles, transform.position, Quaternion.identity);
         blinking = true;
         StartCoroutine(ReLife(blastparti));
         StartCoroutine(Blink());

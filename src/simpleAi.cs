@@ -152,7 +152,7 @@ public class SimpleAi : MonoBehaviour {
 	{
 		int childCount = transform.childCount;
 		print ("Total Childs : " + childCount);
-		GameObject exp = Instantiate(BlastParticles, transform.position ,Quaternion.identity) as GameObject;
+		GameObject exp = Instantiate(BlastParticles, transform.position ,Quaternion.identity);
 		blinking = true;
 		StartCoroutine (ReLife (exp));
 		StartCoroutine (Blink ());
