@@ -42,15 +42,13 @@ public class SimpleAi1 : MonoBehaviour
         Debug.LogWarning("Childs : " + childs);
         for (int i = 0; i < childs; i++)
         {
-            GameObject FlowerObjects = SmallObjects.transform.GetChild(i).gameObject;
-            Flowers.Add(FlowerObjects);
+            Flowers.Add(SmallObjects.transform.GetChild(i).gameObject);
         }
 
         int totalCars = parentObj.transform.childCount;
         for (int i = 0; i < totalCars; i++)
         {
-            GameObject onejeepy = parentObj.transform.GetChild(i).gameObject;
-            AllObjects.Add(onejeepy);
+            AllObjects.Add(parentObj.transform.GetChild(i).gameObject);
         }
 
         isreached = false;
