@@ -199,22 +199,22 @@ public class GamePlayScript : MonoBehaviour {
 		}
 		// Static flags survive scene reloads, so they are cleared here for each new match.
 		isGameStart = isGameComplete = false;
-		rand = UnityEngine.Random.Range (0, 20);
+		rand = UnityEngine.Random.Range (0, names.Length);
 		Ai1.text = string.Empty +names[rand];
 		Ai1Screen.text = string.Empty +names[rand];
 		firstname = names [rand];
 
-		int rand1 = UnityEngine.Random.Range (0, 20);
+		int rand1 = UnityEngine.Random.Range (0, names.Length);
 		Ai2.text = string.Empty +names[rand1];
 		Ai2Screen.text = string.Empty +names[rand1];
 		secondname = names [rand1];
 
-		int rand2 = UnityEngine.Random.Range (0, 20);
+		int rand2 = UnityEngine.Random.Range (0, names.Length);
 		Ai3.text = string.Empty +names[rand2];
 		Ai3Screen.text = string.Empty +names[rand2];
 		thirdname = names [rand2];
 
-		int rand3 = UnityEngine.Random.Range (0, 20);
+		int rand3 = UnityEngine.Random.Range (0, names.Length);
 		Ai4.text = string.Empty +names[rand3];
 		Ai4Screen.text = string.Empty +names[rand3];
 		fourthname = names [rand3];
