@@ -102,7 +102,7 @@ public class GamePlayScript : MonoBehaviour {
 	/// </summary>
 	IEnumerator Blink()
 	{
-		MeshRenderer myRend = UnityStandardAssets.Vehicles.Ball.Ball.SelectedBall.GetComponent<MeshRenderer>();
+		MeshRenderer myRend = Ball.SelectedBall.GetComponent<MeshRenderer>();
 		bool myState = true;
 		while (blinking)
 		{
@@ -258,7 +258,7 @@ public class GamePlayScript : MonoBehaviour {
 	public void GameOver()
 	{
 		PlayScreen.SetActive (false);
-		Player.GetComponent<UnityStandardAssets.Vehicles.Ball.Ball> ().enabled = false;
+		Player.GetComponent<Ball> ().enabled = false;
 		Ball1.GetComponent<SimpleAi1> ().enabled = false;
 		Ball2.GetComponent<SimpleAi2> ().enabled = false;
 		Ball3.GetComponent<SimpleAi3> ().enabled = false;
@@ -277,7 +277,7 @@ public class GamePlayScript : MonoBehaviour {
 	}
 
 	public void StartGame(){
-		Player.GetComponent<UnityStandardAssets.Vehicles.Ball.Ball> ().enabled = true;
+		Player.GetComponent<Ball> ().enabled = true;
 		Ball1.GetComponent<SimpleAi1> ().enabled = true;
 		Ball2.GetComponent<SimpleAi2> ().enabled = true;
 		Ball3.GetComponent<SimpleAi3> ().enabled = true;

@@ -14,7 +14,7 @@ public class GoogleGameCenter : MonoBehaviour {
     public string leaderboadrId = string.Empty;
     
     private static GoogleGameCenter instance;
-    public static GoogleGameCenter.TopScore topScoreInfo;
+    public static TopScore topScoreInfo;
     public static GoogleGameCenter Instance
     {
         get
@@ -226,7 +226,7 @@ public class GoogleGameCenter : MonoBehaviour {
     {
       if (topScoreInfo == null)
         {
-            topScoreInfo = new GoogleGameCenter.TopScore();
+            topScoreInfo = new TopScore();
         }
         Social.localUser.Authenticate((bool success) =>
         {

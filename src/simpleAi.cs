@@ -138,13 +138,13 @@ public class SimpleAi : MonoBehaviour {
 
 	void DestroyBall()
 	{
-		int childCount = UnityStandardAssets.Vehicles.Ball.Ball.SelectedBall.transform.childCount;
+		int childCount = Ball.SelectedBall.transform.childCount;
 		Debug.LogError ("Caught : " + childCount);
 		for (int i = 0; i < childCount; i++) 
 		{
-			UnityStandardAssets.Vehicles.Ball.Ball.SelectedBall.transform.GetChild (i).gameObject.AddComponent<Rigidbody> ();
-			UnityStandardAssets.Vehicles.Ball.Ball.SelectedBall.transform.GetChild (i).gameObject.GetComponent<Collider> ().enabled = true;
-			UnityStandardAssets.Vehicles.Ball.Ball.SelectedBall.transform.GetChild (i).transform.parent = null;
+			Ball.SelectedBall.transform.GetChild (i).gameObject.AddComponent<Rigidbody> ();
+			Ball.SelectedBall.transform.GetChild (i).gameObject.GetComponent<Collider> ().enabled = true;
+			Ball.SelectedBall.transform.GetChild (i).transform.parent = null;
 		}
 	}
 
